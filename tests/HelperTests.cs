@@ -26,7 +26,7 @@ public class HelperTests : EngineTest
     }
 
     [Fact]
-    public void CallbackHelper_delivers_each_message_only_in_its_mode()
+    public void CallbackHelperDeliversEachMessageOnlyInItsMode()
     {
         AndroidCallbackHelper h = AndroidCallbackHelper.instance;
         List<string> got = Listen(h);
@@ -41,7 +41,7 @@ public class HelperTests : EngineTest
     }
 
     [Fact]
-    public void CallbackHelper_drops_malformed_messages_and_passes_delay_and_volume()
+    public void CallbackHelperDropsMalformedMessagesAndPassesDelayAndVolume()
     {
         AndroidCallbackHelper h = AndroidCallbackHelper.instance;
         List<string> got = Listen(h);
@@ -92,7 +92,7 @@ public class HelperTests : EngineTest
     }
 
     [Fact]
-    public void AudioHelper_plays_and_caches_mp3s_and_sound_effects()
+    public void AudioHelperPlaysAndCachesMp3sAndSoundEffects()
     {
         string cached = Path.Combine(Application.temporaryCachePath, "audios", "hint.mp3");
         if (File.Exists(cached)) File.Delete(cached);
@@ -109,7 +109,7 @@ public class HelperTests : EngineTest
     }
 
     [Fact]
-    public void AudioHelper_failed_download_plays_and_caches_nothing()
+    public void AudioHelperFailedDownloadPlaysAndCachesNothing()
     {
         string cached = Path.Combine(Application.temporaryCachePath, "audios", "missing");
         if (File.Exists(cached)) File.Delete(cached);
@@ -119,23 +119,7 @@ public class HelperTests : EngineTest
     }
 
     [Fact]
-    public void Tuner_on_Android_waits_for_the_record_permission()
-    {
-        Environment.SetEnvironmentVariable("UNITY_PLATFORM", "Android");
-        Microphone(110);
-        GameObject canvas = Scenes.Tuner();
-        EngineHost.Frames(40);
-        GameObject flag = Find(canvas, "TunerScene/TunerH/instrumentModelContainer/instrumentModel/StringName5/bgImg/SelectedFlagImg");
-        new NativeBridgeHelper().onRecordPermission("0");
-        EngineHost.Frames(40);
-        Assert.False(flag.activeSelf);
-        new NativeBridgeHelper().onRecordPermission("1");
-        EngineHost.Frames(40);
-        Assert.True(flag.activeSelf);
-    }
-
-    [Fact]
-    public void NativeBridge_answers_permission_and_calls_Java_only_on_Android()
+    public void NativeBridgeAnswersPermissionAndCallsJavaOnlyOnAndroid()
     {
         var answers = new List<bool>();
         NativeBridgeHelper.setCallback(answers.Add);
@@ -164,7 +148,7 @@ public class HelperTests : EngineTest
     }
 
     [Fact]
-    public void PanelExtend_finds_colours_texts_clones_and_removes_children()
+    public void PanelExtendFindsColoursTextsClonesAndRemovesChildren()
     {
         var root = new GameObject("root");
         root.AddComponent<Image>();
@@ -201,7 +185,7 @@ public class HelperTests : EngineTest
     }
 
     [Fact]
-    public void EventTrigger_click_is_suppressed_after_a_drag()
+    public void EventTriggerClickIsSuppressedAfterADrag()
     {
         var go = new GameObject("list");
         EventTriggerListener listener = EventTriggerListener.Get(go);

@@ -7,7 +7,7 @@ using Xunit;
 public class PanelTests : EngineTest
 {
     [Fact]
-    public void RedEnvelope_opens_links_and_closes()
+    public void RedEnvelopeOpensLinksAndCloses()
     {
         Environment.SetEnvironmentVariable("UNITY_PLATFORM", "Android");
         PlayerPrefs.SetInt("HONGBAO_HASOPEN", 0);
@@ -27,7 +27,7 @@ public class PanelTests : EngineTest
     }
 
     [Fact]
-    public void WebView_fits_the_screen_loads_the_channel_page_and_shows_pauses_hides()
+    public void WebViewFitsTheScreenLoadsTheChannelPageAndShowsPausesHides()
     {
         Environment.SetEnvironmentVariable("SCREEN_SIZE", "2668x1500");
         EngineHost.Reset();
@@ -51,7 +51,7 @@ public class PanelTests : EngineTest
     }
 
     [Fact]
-    public void WebView_density_and_channel_follow_the_platform_and_pause_needs_a_shown_view()
+    public void WebViewDensityAndChannelFollowThePlatformAndPauseNeedsAShownView()
     {
         Environment.SetEnvironmentVariable("UNITY_PLATFORM", "Android");
         GameObject canvas = Scenes.Kalimba();
@@ -70,7 +70,7 @@ public class PanelTests : EngineTest
     }
 
     [Fact]
-    public void UIAdaptive_matches_height_on_wide_screens_and_width_on_narrow_ones()
+    public void UIAdaptiveMatchesHeightOnWideScreensAndWidthOnNarrowOnes()
     {
         foreach (var (size, match, w, h) in new[] { ("2436x1125", 1f, 1624f, 750f), ("1024x768", 0f, 1334f, 1000.5f) })
         {
