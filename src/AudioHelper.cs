@@ -50,7 +50,8 @@ public class AudioHelper : MonoBehaviour {
     public void PlayMp3(string mp3Url)
     {
         // The previous clip is destroyed before a new one is loaded, so its memory is released.
-        if (_audioSource.clip != null)
+        // A cached sound effect is kept, since PlaySoundEffect plays it again.
+        if (_audioSource.clip != null && !cachedAudioClip.ContainsValue(_audioSource.clip))
         {
             Destroy(_audioSource.clip);
         }

@@ -142,9 +142,11 @@ public class KalimbaTunerScene : MonoBehaviour
 
     private void OnDestroy()
     {
-        // The tuner stops before the audio is freed. Each flag lets its step run only once.
+        // The tuner stops before the audio is freed. Each flag lets its step run only once. A later
+        // permission grant no longer reaches this screen.
         stopAudio();
         freeAudio();
+        NativeBridgeHelper.setCallback(null);
     }
 
     private void stopAudio()

@@ -311,9 +311,9 @@ public class TunerLand : MonoBehaviour
     }
 
     /// <summary>
-    /// This name does not match Unity's OnDestroy, so it is not called as an engine message.
+    /// Called by the engine when the screen is destroyed.
     /// </summary>
-    void OnDestory()
+    void OnDestroy()
     {
         if (!PlatformUtil.isAndroid())
         {
@@ -419,9 +419,9 @@ public class TunerLand : MonoBehaviour
     }
 
     /// <summary>
-    /// The filtered value only gates whether the cursor moves. updateCursor receives the raw
-    /// frequency of this reading, not the smoothed one. While a match is being shown, the window is
-    /// flushed so stale readings do not carry over afterwards.
+    /// The filtered value gates whether the cursor moves, and updateCursor receives that smoothed
+    /// frequency. While a match is being shown, the window is flushed so stale readings do not carry
+    /// over afterwards.
     /// </summary>
     void dealWithFreData(Tuner.ToneData data)
     {
@@ -432,7 +432,7 @@ public class TunerLand : MonoBehaviour
             if (instance.checkToneData(toneData))
             {
                 isShowCursor = true;
-                instance.updateCursor(data.fre);
+                instance.updateCursor(toneData.fre);
             }
         }
         else

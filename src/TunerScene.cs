@@ -152,7 +152,8 @@ public class TunerScene : MonoBehaviour {
 	void onTest(){
 		float fre = 444.0f;
 		string str = freIF.text;
-		float.TryParse (str,out fre);
+		if (!float.TryParse (str,out fre))
+			fre = 444.0f;
 		tuner.testChange (fre);
     }
 
@@ -180,11 +181,13 @@ public class TunerScene : MonoBehaviour {
     }
 
 	/// <summary>
-	/// The tuner is stopped before the native audio it reads from is freed.
+	/// The tuner is stopped before the native audio it reads from is freed, and a later permission
+	/// grant no longer reaches this screen.
 	/// </summary>
 	void OnDestroy(){
 		stopAudio ();
 		freeAudio ();
+		NativeBridgeHelper.setCallback (null);
 	}
 
 	void stopAudio(){

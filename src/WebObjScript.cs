@@ -49,14 +49,14 @@ public class WebObjScript : MonoBehaviour
         webView.backButtonEnable = false;
         // The random value makes each load's address differ.
         var num = UnityEngine.Random.Range(0, 10000);
-        var url = "http://s.jaltavex.com/static/html/publicity.html?channel=ad_kalimba&t=" + num;
+        var url = "https://s.jaltavex.com/static/html/publicity.html?channel=ad_kalimba&t=" + num;
         if (PlatformUtil.isIOS())
         {
-            url = "http://s.jaltavex.com/static/html/publicity.html?channel=ios_kalimba&t=" + num;
+            url = "https://s.jaltavex.com/static/html/publicity.html?channel=ios_kalimba&t=" + num;
         }
         else
         {
-            url = "http://s.jaltavex.com/static/html/publicity.html?channel=ad_kalimba&t=" + num;
+            url = "https://s.jaltavex.com/static/html/publicity.html?channel=ad_kalimba&t=" + num;
         }
 
         webView.Load(url);

@@ -106,6 +106,9 @@ public class HelperTests : EngineTest
 
         Assert.Contains("AudioSource plays Open", Printed(() => { audio.PlaySoundEffect(AudioHelper.SoundEffect.Open); EngineHost.Frames(2); }));
         Assert.Contains("AudioSource plays one shot Open", Printed(() => audio.PlaySoundEffect(AudioHelper.SoundEffect.Open)));
+        audio.PlayMp3(url); // replaces the cached effect as the source's clip
+        EngineHost.Frames(2);
+        Assert.Contains("AudioSource plays one shot Open", Printed(() => audio.PlaySoundEffect(AudioHelper.SoundEffect.Open)));
     }
 
     [Fact]
@@ -169,6 +172,10 @@ public class HelperTests : EngineTest
         Assert.Equal(Color.white, text.color); // grandchildren untouched
         Assert.Equal(new Vector2(28, 30), b.setText("abcd")); // 4 chars x 14 / 2
         Assert.Equal(new Vector2(14, 35), b.setText("ab", true));
+        Mesh mesh = b.AddComponent<MeshFilter>().mesh;
+        mesh.vertices = new Vector3[2]; // no vertex colours yet
+        b.setBackMeshColor(Color.red);
+        Assert.Equal(new[] { Color.red, Color.red }, mesh.colors);
 
         a.transform.localScale = new Vector3(2, 2, 1);
         ((RectTransform)a.transform).anchoredPosition = new Vector2(5, 6);

@@ -37,7 +37,7 @@ public class PanelTests : EngineTest
         Assert.Equal((1334, 750), (Screen.width, Screen.height));
         Assert.Equal(2f, WebObjScript.density);
         Assert.Equal(176, view.insets.right);
-        Assert.Matches(@"UniWebView Load http://s\.jaltavex\.com/static/html/publicity\.html\?channel=ad_kalimba&t=\d+",
+        Assert.Matches(@"UniWebView Load https://s\.jaltavex\.com/static/html/publicity\.html\?channel=ad_kalimba&t=\d+",
             Printed(EngineHost.Frame));
 
         Environment.SetEnvironmentVariable("UNITY_PLATFORM", "Android");

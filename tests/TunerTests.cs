@@ -91,8 +91,8 @@ public class TunerTests : EngineTest
         EngineHost.Click(Find(c, M + 2));
         Assert.Equal(Purple, Bg(2));
         Assert.Equal(Color.grey, toggle.color);
-        Feed(110, 110, 110, 110);
-        Assert.Equal("-136", Offset);
+        Feed(111, 111, 111, 111);
+        Assert.Equal("-135", Offset);
         Assert.Equal(Purple, Bg(2));
 
         EngineHost.Click(toggle.gameObject);
@@ -104,7 +104,7 @@ public class TunerTests : EngineTest
     }
 
     [Fact]
-    public void TestFrequencyFromInputFieldShowsItsOffsetAndEmptyTextNothing()
+    public void TestFrequencyFromInputFieldShowsItsOffsetAndEmptyTextTests444Hz()
     {
         Open();
         InputField field = Find(c, T + "InputField").GetComponent<InputField>();
@@ -114,8 +114,8 @@ public class TunerTests : EngineTest
         Assert.Equal(Purple, Bg(5));
         field.text = "";
         EngineHost.Click(Find(c, T + "Button1"));
-        Assert.Equal("+3", Offset);
-        Assert.Equal(Purple, Bg(5));
+        Assert.Equal("+114", Offset);
+        Assert.Equal(Purple, Bg(1));
     }
 
     [Fact]
@@ -154,7 +154,7 @@ public class TunerTests : EngineTest
         foreach (float hz in new[] { 440f, 329.6f, 261.63f, 392f })
         {
             Assert.Equal(0, calls);
-            Feed(hz, hz, hz, hz);
+            Feed(hz, hz, hz, hz, hz); // the last one, during the match, flushes the window
             EngineHost.Frames(70);
         }
         Assert.Equal(1, calls);
@@ -183,9 +183,9 @@ public class TunerTests : EngineTest
         Feed(112.2f);
         Assert.Equal("+2", Offset);     // one is tolerated
         Feed(100);
-        Assert.Equal("-10", Offset);    // dropped as far from the median; the other three agree
+        Assert.Equal("+2", Offset);     // dropped as far from the median; the other three agree
         Feed(101);
-        Assert.Equal("-10", Offset);    // two pairs that disagree: no pitch
+        Assert.Equal("+2", Offset);     // two pairs that disagree: no pitch
     }
 
     [Fact]

@@ -503,10 +503,10 @@ namespace UtilExtend
         public static void setBackMeshColor(this GameObject gameObj, Color color)
         {
             MeshFilter meshFilter = gameObj.GetComponent<MeshFilter>();
-            // Reading MeshFilter.mesh gives this object its own mesh instance. If the mesh has no
-            // vertex colours yet, Length is 0, an empty array is assigned and nothing is tinted.
+            // Reading MeshFilter.mesh gives this object its own mesh instance. Every vertex gets the
+            // colour, whether or not the mesh has vertex colours yet.
             // Precondition: the object has a MeshFilter.
-            int length = meshFilter.mesh.colors.Length;
+            int length = meshFilter.mesh.vertexCount;
 
             Color[] mColors = new Color[length];
             for (int i = 0; i < length; i++)

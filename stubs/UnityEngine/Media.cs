@@ -31,7 +31,10 @@ namespace UnityEngine
 
     public class Mesh : Object
     {
+        public Vector3[] vertices = new Vector3[0];
         public Color[] colors = new Color[0];
+
+        public int vertexCount { get { return vertices.Length; } }
     }
 
     public class MeshFilter : Component
