@@ -79,9 +79,9 @@ internal class AndroidCallbackHelper : MonoBehaviour
         this.chordCallback = callback;
     }
     
-    public void setVolumeCallback(RecordVolumeDelegate callbak)
+    public void setVolumeCallback(RecordVolumeDelegate callback)
     {
-    	this.volumeCallback = callbak;
+    	this.volumeCallback = callback;
     }
     
     

@@ -151,8 +151,8 @@ public  class CCStaveSpriteSet : Singleton<CCStaveSpriteSet> {
 
     void Init()
     {       
-        var cuegameset = Resources.Load<GameObject>("Prefabs/StaveSpriteSet");
-        setObj = cuegameset.clone(false);
+        var prefab = Resources.Load<GameObject>("Prefabs/StaveSpriteSet");
+        setObj = prefab.clone(false);
         // Gathered before SetActive(false), because GetComponentsInChildren without
         // includeInactive leaves out inactive objects. The array also holds the root itself.
         transformArr = setObj.GetComponentsInChildren<Transform>();
@@ -229,7 +229,7 @@ public  class CCStaveSpriteSet : Singleton<CCStaveSpriteSet> {
                 string name = "fret_" + i;
                 string tempoName = "tempo_" + i;
                 string measureName = "measure_" + i;
-                string chordTempoName = "chord_" + i;
+                string chordName = "chord_" + i;
                 string tupletName = "nTuplet_" + i;
                 string littleName = "little_" + i;
                 Sprite sprite = FindSprite(name);
@@ -237,7 +237,7 @@ public  class CCStaveSpriteSet : Singleton<CCStaveSpriteSet> {
                 Sprite measureSprite = FindSprite(measureName);
                 // Shares the "chord_" prefix with chord letters and tables, so
                 // chordLetterSpriteMap holds digits and letters together.
-                Sprite chordSprite = FindSprite(chordTempoName);
+                Sprite chordSprite = FindSprite(chordName);
                 Sprite tupletSprite = FindSprite(tupletName);
                 Sprite littleSprite = FindSprite(littleName);
                 if (sprite != null)

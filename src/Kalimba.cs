@@ -9,8 +9,8 @@ using UtilExtend;
 /// controller by outer drivec
 /// </summary>
 public class Kalimba : MonoBehaviour {
-	//the kalimba normal heigh
-	private const int modelHight = 290;
+	//the kalimba normal height
+	private const int modelHeight = 290;
 	//head off ,for visual
 	private const int headOff = 36;
 	//height decrement,for visual
@@ -91,7 +91,7 @@ public class Kalimba : MonoBehaviour {
 		//get rule count
 		count = rules.Length;
 		//decide order
-		sizeList = reviseNew (count);
+		sizeList = getKeyOrder (count);
 
 		//add child
 		for (int i = 0; i < count; i++) {
@@ -101,7 +101,7 @@ public class Kalimba : MonoBehaviour {
 			float s = Mathf.Pow (scale, j);  
 			// Lengths shrink geometrically from 290 towards headOff as the rule index rises. With
 			// 17 rules, rule 0 gets 290 and rule 16 gets 136.
-			int heigh = (int)( modelHight*s  + headOff*(1-s)  ) ;
+			int height = (int)( modelHeight*s  + headOff*(1-s)  ) ;
 			tunerRule = rules [j];
 			cloneGameObject = keyButtonObj.clone ();
 			keyButton = cloneGameObject.GetComponent<KeyButton> ();
@@ -113,7 +113,7 @@ public class Kalimba : MonoBehaviour {
 			//add to ui
 			cloneGameObject.setParent (contentObj);
 			cloneGameObject.setVisible (true);
-			cloneGameObject.setContentSizeY (heigh);
+			cloneGameObject.setContentSizeY (height);
 			//set content
 			keyButton.setStringName (stringName, resName);
 			//init status
@@ -147,8 +147,8 @@ public class Kalimba : MonoBehaviour {
 		*  
 		* @return 
 		* */
-	private List<int> reviseNew(int count ) {
-		int numberStr = 0;
+	private List<int> getKeyOrder(int count ) {
+		int number = 0;
 		int midd=0;
 		List<int> myOrders = new List<int>();
 
@@ -157,28 +157,28 @@ public class Kalimba : MonoBehaviour {
 		midd = count/ 2;
 		if(count%2==0) {
 			for(int i=0;i<count;i++) {
-				numberStr = 0;
-				numberStr = count - 2*i-1;
+				number = 0;
+				number = count - 2*i-1;
 				// Past the middle the count goes negative, so the right half counts upward from 2
 				// in even steps.
-				if(numberStr<0) {
-					numberStr =  2*i-count+2;
+				if(number<0) {
+					number =  2*i-count+2;
 				}
-				myOrders.Add(numberStr);
+				myOrders.Add(number);
 			}
 		}else {
 			int mid = (count- 1)/ 2;
 			for(int i=0;i<count;i++) {
-				numberStr = 0;
+				number = 0;
 				if (i<mid) {
-					numberStr = count - 2*i -1;
+					number = count - 2*i -1;
 				}else if(i==mid) {
 					// With an odd count, rule 1 sits exactly in the middle slot.
-					numberStr = 1;
+					number = 1;
 				}else {
-					numberStr = 2*i+2-count;
+					number = 2*i+2-count;
 				}
-				myOrders.Add(numberStr);
+				myOrders.Add(number);
 			}
 		}
 		return myOrders;

@@ -14,7 +14,7 @@ public class KalimbaTunerScene : MonoBehaviour
     public GameObject backObj;
     public KalimbaTuner tuner;
     private int instrument = 0;
-    private bool isStoped = false;
+    private bool isStopped = false;
     private bool isSpecialTunerMode = false;
     private bool isAudioReleased = false;
 
@@ -45,7 +45,7 @@ public class KalimbaTunerScene : MonoBehaviour
         {
             // On Android, record permission is read at once, and a later grant arrives through
             // onRecordPermission. Other platforms assume permission.
-            hasPermission = NativeBridgeHelper.getRecordPermisson();
+            hasPermission = NativeBridgeHelper.getRecordPermission();
             NativeBridgeHelper.setCallback(onRecordPermission);
         }
         else
@@ -67,7 +67,7 @@ public class KalimbaTunerScene : MonoBehaviour
     void Start()
     {
         initUI();
-        initLister();
+        initListener();
         // Does nothing without permission. The permission callback retries it.
         startTuner();
     }
@@ -106,7 +106,7 @@ public class KalimbaTunerScene : MonoBehaviour
         tuner.setTunerRule(2, defaultRule17, 17);
     }
 
-    private void initLister()
+    private void initListener()
     {
         dropdown.onValueChanged.AddListener(onValueChanged);
         ClickListener.Get(backObj).onClickAction = onBackClick;
@@ -151,10 +151,10 @@ public class KalimbaTunerScene : MonoBehaviour
 
     private void stopAudio()
     {
-        if (!isStoped)
+        if (!isStopped)
         {
             tuner.stopTune();
-            isStoped = true;
+            isStopped = true;
         }
     }
 

@@ -30,8 +30,8 @@ public class KeyButton : MonoBehaviour
     private bool isChecked = false;
     private bool isSelected = false;            //是否选中
 
-    private Color32 clorCheck = new Color32(119, 60, 255, 255);         //选中时的颜色
-    private Color32 clorName = new Color32(51, 51, 51, 255);            //正常时音符标识颜色
+    private Color32 colorCheck = new Color32(119, 60, 255, 255);         //选中时的颜色
+    private Color32 colorName = new Color32(51, 51, 51, 255);            //正常时音符标识颜色
 
     private string nameStr;
 
@@ -172,15 +172,15 @@ public class KeyButton : MonoBehaviour
         {
             if (check)
             {
-                bgImgObj.setColor(clorCheck);
+                bgImgObj.setColor(colorCheck);
                 nameObj.setColor(Color.white);
                 name1Obj.setColorAll(Color.white);
             }
             else
             {
                 bgImgObj.setColor(Color.white);
-                nameObj.setColor(clorName);
-                name1Obj.setColorAll(clorName);
+                nameObj.setColor(colorName);
+                name1Obj.setColorAll(colorName);
             }
         }
     }

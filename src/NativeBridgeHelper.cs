@@ -36,11 +36,11 @@ public class NativeBridgeHelper
     /// <summary>
     /// Off Android this always reports the permission as granted.
     /// </summary>
-    public static bool getRecordPermisson()
+    public static bool getRecordPermission()
     {
         if (PlatformUtil.isAndroid())
         {
-            bool records = getAndoridInstance().Call<bool>("getRecordPermisson");
+            bool records = getAndroidInstance().Call<bool>("getRecordPermisson");
             return records;
         }
         return true;
@@ -66,7 +66,7 @@ public class NativeBridgeHelper
 
         if (PlatformUtil.isAndroid())
         {
-            getAndoridInstance().Call("nativeBridge_openURL", url);
+            getAndroidInstance().Call("nativeBridge_openURL", url);
         }
     }
 
@@ -74,7 +74,7 @@ public class NativeBridgeHelper
 	{
 		if (PlatformUtil.isAndroid())
 		{
-			getAndoridInstance().Call("nativeBridge_openTaobaoItemId", itemId);
+			getAndroidInstance().Call("nativeBridge_openTaobaoItemId", itemId);
 		}
 	}
 
@@ -86,7 +86,7 @@ public class NativeBridgeHelper
         string channelName = "Android";
         if (PlatformUtil.isAndroid())
         {
-            channelName = getAndoridInstance().Call<string>("getChannel");
+            channelName = getAndroidInstance().Call<string>("getChannel");
         }
         return channelName;
     }
@@ -96,7 +96,7 @@ public class NativeBridgeHelper
         bool has = false;
         if (PlatformUtil.isAndroid())
         {
-            has = getAndoridInstance().Call<bool>("hasNavigationBar");
+            has = getAndroidInstance().Call<bool>("hasNavigationBar");
         }
         return has;
     }
@@ -105,7 +105,7 @@ public class NativeBridgeHelper
     /// Caches the current activity on first call. Callers check isAndroid first, since
     /// AndroidJavaClass works only on Android.
     /// </summary>
-    public static AndroidJavaObject getAndoridInstance()
+    public static AndroidJavaObject getAndroidInstance()
     {
         if (currentActivityObj == null)
         {

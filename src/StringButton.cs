@@ -19,8 +19,8 @@ public class StringButton : MonoBehaviour
     private bool isChecked = false;
     private bool isSelected = false;
 
-    private Color32 clorCheck = new Color32(119, 60, 255, 255);
-    private Color32 clorName = new Color32(51, 51, 51, 255);
+    private Color32 colorCheck = new Color32(119, 60, 255, 255);
+    private Color32 colorName = new Color32(51, 51, 51, 255);
 
     public delegate void onStringClick(int index, bool check);
     private onStringClick stringClick;
@@ -98,8 +98,8 @@ public class StringButton : MonoBehaviour
         isChecked = check;
         if (this.isActiveAndEnabled)
         {
-            bgImgObj.setColor(check ? (Color)clorCheck : Color.white);
-            nameObj.setColor(check ? Color.white : (Color)clorName);
+            bgImgObj.setColor(check ? (Color)colorCheck : Color.white);
+            nameObj.setColor(check ? Color.white : (Color)colorName);
         }
     }
 }

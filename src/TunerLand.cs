@@ -55,7 +55,7 @@ public class TunerLand : MonoBehaviour
 
     private GameObject tunerObj;
 
-    private GameObject matchFlgObj;
+    private GameObject matchFlagObj;
 
     private GameObject cursorObj;
 
@@ -77,7 +77,7 @@ public class TunerLand : MonoBehaviour
 
     private AudioClip voiceCorrectAc;
 
-    private AudioClip voiceHightAc;
+    private AudioClip voiceHighAc;
 
     private AudioClip voiceLowAc;
 
@@ -111,7 +111,7 @@ public class TunerLand : MonoBehaviour
 
     private int textWidth = 24;
 
-    int samplineRate = 32000; /*44100 32000 48000*/
+    int samplingRate = 32000; /*44100 32000 48000*/
 
     private List<int> matchStrings = new List<int>();
 
@@ -138,7 +138,7 @@ public class TunerLand : MonoBehaviour
 
     private bool isSpecialTunerMode = false;
 
-    Dictionary<int, bool> _tunrOkStringDic;
+    Dictionary<int, bool> _tunerOkStringDic;
     public void setSpecialTunerMode(bool isSpecial)
     {
         isSpecialTunerMode = isSpecial;
@@ -146,11 +146,11 @@ public class TunerLand : MonoBehaviour
 
     private bool isAutoMode = true;
 
-    private int recongnizeMode = 2;
+    private int recognizeMode = 2;
 
     public void setRecognizeMode(int mode)
     {
-        recongnizeMode = mode;
+        recognizeMode = mode;
     }
 
     public void setRecognizeEnable(bool enable)
@@ -206,7 +206,7 @@ public class TunerLand : MonoBehaviour
 
     /// <summary>
     /// num must not exceed the length of data or of the model's StringName children, because
-    /// initInstumentModel indexes ruleArr up to stringNum.
+    /// initInstrumentModel indexes ruleArr up to stringNum.
     /// </summary>
     public void setTunerRule(int instrument, TunerRule[] data, int num)
     {
@@ -225,7 +225,7 @@ public class TunerLand : MonoBehaviour
         matchStrings.Clear();
 
         updateInstrument(instrumentIndex);
-        initInstumentModel();
+        initInstrumentModel();
     }
 
     public void setTunerInfo(TunerInfo info)
@@ -286,7 +286,7 @@ public class TunerLand : MonoBehaviour
         }
     }
 
-    private void initDeflautModel()
+    private void initDefaultModel()
     {
         setTunerRule(1, ukuleleRules, 4);
     }
@@ -324,7 +324,7 @@ public class TunerLand : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        _tunrOkStringDic = new Dictionary<int, bool>();
+        _tunerOkStringDic = new Dictionary<int, bool>();
         resetCursor(0);
 
         // size is read only once, and only if nothing has already set it.
@@ -584,11 +584,11 @@ public class TunerLand : MonoBehaviour
         instrumentModelContainerObj =
             gameObject.getChildByName("instrumentModelContainer");
 
-        GameObject carObj = tunerObj.getChildByName("cursor_bg");
-        leftTailObj = carObj.getChildByName("left");
-        rightTailObj = carObj.getChildByName("right");
+        GameObject cursorBgObj = tunerObj.getChildByName("cursor_bg");
+        leftTailObj = cursorBgObj.getChildByName("left");
+        rightTailObj = cursorBgObj.getChildByName("right");
         cursorTextObj = tunerObj.getChildByName("offsetObj");
-        matchFlgObj = tunerObj.getChildByName("match_flag");
+        matchFlagObj = tunerObj.getChildByName("match_flag");
         cursorObj = tunerObj.getChildByName("cursor");
 
         toggleObj = tunerObj.getChildByName("ToggleSwitch");
@@ -614,15 +614,15 @@ public class TunerLand : MonoBehaviour
         toggle.setCallBack(onAutoModeSwitch);
     }
 
-    private void resetCursor(int minisecond)
+    private void resetCursor(int millisecond)
     {
-        if (minisecond <= 0)
+        if (millisecond <= 0)
         {
             resetCursor();
         }
         else
         {
-            instance.StartCoroutine("resetCursorAnmi");
+            instance.StartCoroutine("resetCursorAnim");
         }
     }
 
@@ -630,13 +630,13 @@ public class TunerLand : MonoBehaviour
     /// Fades the cursor out over about 1.6 s, then resets it. The fade stops early if a match or a
     /// new cursor reading arrives, and it still ends by resetting.
     /// </summary>
-    private IEnumerator resetCursorAnmi()
+    private IEnumerator resetCursorAnim()
     {
         int ms = 1600 + 1;
         float ftime = ms * 1.0f / 1000;
         float alpha = 0;
 
-        matchFlgObj.setVisible(false);
+        matchFlagObj.setVisible(false);
         cursorObj.setVisible(true);
 
         float timeCount = 0;
@@ -660,7 +660,7 @@ public class TunerLand : MonoBehaviour
 
     private void resetCursor()
     {
-        matchFlgObj.setVisible(false);
+        matchFlagObj.setVisible(false);
 
         cursorObj.setVisible(true);
         cursorObj.setPositionX(0);
@@ -682,7 +682,7 @@ public class TunerLand : MonoBehaviour
         leftTailObj.setContentSizeX(0);
     }
 
-    private void initInstumentModel()
+    private void initInstrumentModel()
     {
         if (instrumentModelObj == null)
         {
@@ -853,12 +853,12 @@ public class TunerLand : MonoBehaviour
 
                 cursorTextObj.setVisible(false);
                 cursorObj.setVisible(false);
-                matchFlgObj.setVisible(true);
+                matchFlagObj.setVisible(true);
 
                 // isShowMatch blocks further cursor updates. It is cleared only in matchAnim's
                 // final callback, so a match with needAnim false leaves updates blocked.
                 isShowMatch = true;
-                StopCoroutine("resetCursorAnmi");
+                StopCoroutine("resetCursorAnim");
                 matchOne(currentIndex, needAnim);
 
                 // On Android the voice playback is sent through Loom to the main thread,
@@ -876,12 +876,12 @@ public class TunerLand : MonoBehaviour
                 float curOff = 0;
                 cursorTextObj.setVisible(true);
                 cursorObj.setVisible(true);
-                matchFlgObj.setVisible(false);
+                matchFlagObj.setVisible(false);
 
                 curOff = getCursorOffset(currentIndex, fre);
                 /*调音文字*/
                 showCursorText(offset);
-                instance.StopCoroutine("resetCursorAnmi");
+                instance.StopCoroutine("resetCursorAnim");
                 moveCursor(curOff, needAnim);
                 Debug.Log("currentIndex________________" + currentIndex + "_______fre______________" + fre + "_____curOff_________" + curOff);
                 calNeedPlayVoice(currentIndex, fre, curOff);
@@ -912,10 +912,10 @@ public class TunerLand : MonoBehaviour
     /// absence of voice data, fall back to okClip.
     /// </summary>
     private void playOkVoice(int curIndex) {
-        if (instance.tunerData == null || instance.tunerData.voiceArr == null || instance.tunerData.voiceArr.Length == 0 || _tunrOkStringDic.ContainsKey(curIndex)) {
+        if (instance.tunerData == null || instance.tunerData.voiceArr == null || instance.tunerData.voiceArr.Length == 0 || _tunerOkStringDic.ContainsKey(curIndex)) {
             audioSource.PlayOneShot(okClip);
         } else {
-            _tunrOkStringDic.Add(curIndex, true);
+            _tunerOkStringDic.Add(curIndex, true);
             string voiceFileName = instance.tunerData.voiceArr[2];
             AudioHelper.Instance.PlayMp3(voiceFileName);
         }
@@ -962,7 +962,7 @@ public class TunerLand : MonoBehaviour
         isShowCursor = false;
 
         // isShowCursor is cleared just before scheduling the fade. A new reading sets it again,
-        // which stops resetCursorAnmi's loop.
+        // which stops resetCursorAnim's loop.
         resetCursor(needAnim ? 1600 : 0);
     }
 
@@ -1139,27 +1139,27 @@ public class TunerLand : MonoBehaviour
     /// </summary>
     private void matchAnim(int index)
     {
-        matchFlgObj.setVisible(true);
+        matchFlagObj.setVisible(true);
         cursorObj.setVisible(true);
         cursorObj.setPositionX(0);
         cursorObj.setColorAll(Color.green);
 
-        matchFlgObj.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
+        matchFlagObj.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
 
-        matchFlgObj.transform.DOScale(new Vector3(1.2f, 1.2f, 1.2f), 0.5f)
+        matchFlagObj.transform.DOScale(new Vector3(1.2f, 1.2f, 1.2f), 0.5f)
                    .SetEase(Ease.OutBounce).OnComplete(() =>
                                                      {
-                                                         matchFlgObj
+                                                         matchFlagObj
                                                                 .GetComponent
                                                                 <Image>()
                                                                 .DOFade(0, 0.5f)
                                                                 .SetDelay(1)
                                                                 .OnComplete(() =>
                                                                             {
-                                                                                matchFlgObj
+                                                                                matchFlagObj
                                                                                        .setOpacity
                                                                                 (1);
-                                                                                matchFlgObj
+                                                                                matchFlagObj
                                                                                        .setVisible
                                                                                 (false);
 

@@ -47,7 +47,7 @@ public class TunerScene : MonoBehaviour {
 	/// <summary>
 	/// This flag and isAudioReleased make stopAudio and freeAudio run at most once each.
 	/// </summary>
-	private bool isStoped = false;
+	private bool isStopped = false;
 	
 	private bool isAudioReleased = false;
 
@@ -86,7 +86,7 @@ public class TunerScene : MonoBehaviour {
     /// Android permission result. Only a grant acts, and startTuner's isInited guard keeps a
     /// repeated grant from creating the native audio process again.
     /// </summary>
-    void oncallback(bool b)
+    void onRecordPermission(bool b)
     {
         if (b)
         {
@@ -102,8 +102,8 @@ public class TunerScene : MonoBehaviour {
         {
             // Reads the current permission first. If it is already granted, Start brings the tuner
             // up without waiting for the callback.
-            hasPermission = NativeBridgeHelper.getRecordPermisson();
-            NativeBridgeHelper.setCallback(new NativeBridgeHelper.RecordPermissionDelegate(oncallback));
+            hasPermission = NativeBridgeHelper.getRecordPermission();
+            NativeBridgeHelper.setCallback(new NativeBridgeHelper.RecordPermissionDelegate(onRecordPermission));
         }
         else
         {
@@ -136,17 +136,17 @@ public class TunerScene : MonoBehaviour {
 		freBtn.onClick.AddListener (onTest);
     }
 
-	private int test0 = 0;
+	private int switchCount = 0;
 	/// <summary>
 	/// Alternates on each press. Even counts select guitar and odd counts select ukulele, so the
 	/// first press selects guitar.
 	/// </summary>
 	void onSW(){
-		if (test0 % 2 == 0)
+		if (switchCount % 2 == 0)
             setInstrument(0);
         else
             setInstrument(1);
-		test0 ++;
+		switchCount ++;
 	}
 
 	void onTest(){
@@ -191,9 +191,9 @@ public class TunerScene : MonoBehaviour {
 	}
 
 	void stopAudio(){
-		if (!isStoped) {
+		if (!isStopped) {
 			tuner.stopTune ();
-			isStoped = true;
+			isStopped = true;
 		}
 	}
 
@@ -239,11 +239,11 @@ public class TunerScene : MonoBehaviour {
         GameObject blocker = GameObjectPanelExtend.getChildByName(GameObjectPanelExtend.getParent(this.gameObject), "Blocker");
         // Removing before adding keeps repeated opens from stacking duplicate collapse listeners
         // on the blocker.
-        blocker.GetComponent<Button>().onClick.RemoveListener(onDropDownCallapse);
-        blocker.GetComponent<Button>().onClick.AddListener(onDropDownCallapse);
+        blocker.GetComponent<Button>().onClick.RemoveListener(onDropDownCollapse);
+        blocker.GetComponent<Button>().onClick.AddListener(onDropDownCollapse);
     }
 
-	void onDropDownCallapse(){
+	void onDropDownCollapse(){
 		// Rotating to 360 brings the arrow back to its resting orientation.
 		arrowView.gameObject.transform.DORotate (new Vector3(0,0,360.0f), 0.3f);
     }
@@ -260,13 +260,13 @@ public class TunerScene : MonoBehaviour {
 			return tempList;
 		}
 		JSONArray jsonArray = null;
-		JSONArray jsonArray1 = null;
+		JSONArray fieldArray = null;
 		TunerInfo te;
 		string key;
 		float fre;
 		int midiValue = 0;
 		int count = 0;
-		int count1 = 0;
+		int fieldCount = 0;
 
 		jsonArray = JSON.Parse (json) as JSONArray;
 		if (jsonArray == null) {
@@ -278,29 +278,29 @@ public class TunerScene : MonoBehaviour {
 			te = new TunerInfo ();
 			te.name = jsonArray [i] ["name"];
 
-			jsonArray1 = jsonArray [i] ["keys"] as JSONArray;
-			if (jsonArray1 == null) {
+			fieldArray = jsonArray [i] ["keys"] as JSONArray;
+			if (fieldArray == null) {
 				continue;
 			}
 
-			count1 = jsonArray1.Count;
-			te.keys = new string[count1];
-			for (int j = 0; j < count1; j++) {
-				key = jsonArray1 [j];
+			fieldCount = fieldArray.Count;
+			te.keys = new string[fieldCount];
+			for (int j = 0; j < fieldCount; j++) {
+				key = fieldArray [j];
 				te.keys [j] = key;
 			}
 
-			jsonArray1 = jsonArray [i] ["values"] as JSONArray;
-			if (jsonArray1 == null) {
+			fieldArray = jsonArray [i] ["values"] as JSONArray;
+			if (fieldArray == null) {
 				continue;
 			}
 
-			count1 = jsonArray1.Count;
-			te.values = new int[count1];
-			te.freArr = new float[count1];
+			fieldCount = fieldArray.Count;
+			te.values = new int[fieldCount];
+			te.freArr = new float[fieldCount];
 
-			for (int j = 0; j < count1; j++) {
-				midiValue = jsonArray1 [j].AsInt;
+			for (int j = 0; j < fieldCount; j++) {
+				midiValue = fieldArray [j].AsInt;
 				te.values [j] = midiValue;
 				fre = PitchUtil.getFreNew (midiValue);
 				te.freArr [j] = fre;
@@ -319,7 +319,7 @@ public class TunerScene : MonoBehaviour {
 	/// <summary>
 	/// An empty preset list still produces one placeholder option, so the dropdown is never empty.
 	/// </summary>
-	void updateSpecialTunerDorpdownList(int instrumentType){
+	void updateSpecialTunerDropdownList(int instrumentType){
 		int n = 0;
 		TunerInfo te;
 		Dropdown.OptionData data;
@@ -372,7 +372,7 @@ public class TunerScene : MonoBehaviour {
 			tuner.setAutoMode (true);
         }
 
-        onDropDownCallapse();
+        onDropDownCollapse();
 	}
 		
 	void initUI(){
@@ -395,7 +395,7 @@ public class TunerScene : MonoBehaviour {
 			instrument = 1;
 			tuner.setTunerRule(1,TunerLand.ukuleleRules,4);
 		}
-		updateSpecialTunerDorpdownList (instrumentType);
+		updateSpecialTunerDropdownList (instrumentType);
 	}
 
 }

@@ -135,14 +135,14 @@ public class HelperTests : EngineTest
             NativeBridgeHelper.OpenTaobaoId("7");
         };
         Assert.Equal("", Printed(calls));
-        Assert.True(NativeBridgeHelper.getRecordPermisson());
+        Assert.True(NativeBridgeHelper.getRecordPermission());
         Assert.Equal("Android", NativeBridgeHelper.getChannelName());
 
         Environment.SetEnvironmentVariable("UNITY_PLATFORM", "Android");
         string java = Printed(() =>
         {
             calls();
-            Assert.False(NativeBridgeHelper.getRecordPermisson());
+            Assert.False(NativeBridgeHelper.getRecordPermission());
             Assert.Null(NativeBridgeHelper.getChannelName());
             Assert.False(NativeBridgeHelper.hasNavigationBar());
         });

@@ -269,14 +269,14 @@ namespace UtilExtend
         /// <returns></returns>
         public static GameObject getParent(this GameObject gameObj)
         {
-            GameObject patent = null;
+            GameObject parent = null;
             // Null for a root object.
             if (gameObj.transform.parent)
             {
-                patent = gameObj.transform.parent.gameObject;
+                parent = gameObj.transform.parent.gameObject;
             }
 
-            return patent;
+            return parent;
         }
 
         /// <summary>	
@@ -600,10 +600,10 @@ namespace UtilExtend
         /// <param name="gameObj"></param>
         public static string getInputText(this GameObject gameObj)
         {
-            InputField inputFiled = gameObj.GetComponent<InputField>();
-            if (inputFiled != null)
+            InputField inputField = gameObj.GetComponent<InputField>();
+            if (inputField != null)
             {
-                return inputFiled.text;
+                return inputField.text;
             }
 
             // Returns an empty string, not null, when there is no InputField.

@@ -7,8 +7,8 @@ namespace Assets.Scripts.Utils
     class PitchUtil
     {
 
-        static string[] PitchNameArr1 = new string[] { "C", "C#", "D", "D#", "E", "F", "F#", "G", "G#", "A", "A#", "B" };
-        static string[] PitchNameArr2 = new string[] { "C", "Db", "D", "Eb", "E", "F", "Gb", "G", "Ab", "A", "Bb", "B" };
+        static string[] SharpPitchNames = new string[] { "C", "C#", "D", "D#", "E", "F", "F#", "G", "G#", "A", "A#", "B" };
+        static string[] FlatPitchNames = new string[] { "C", "Db", "D", "Eb", "E", "F", "Gb", "G", "Ab", "A", "Bb", "B" };
 
 
         static Dictionary<int, float> midiPitchMap = new Dictionary<int, float>();
@@ -37,7 +37,7 @@ namespace Assets.Scripts.Utils
         /// </summary>
         public static TunerRule[] initSpecialTuner(TunerInfo info, int interval = 20)
         {
-            int sharpCount = 0;
+            int keyCount = 0;
             if (info.keys == null)
             {
                 return null;
@@ -45,13 +45,13 @@ namespace Assets.Scripts.Utils
             string str;
             int value;
             float fre;
-            sharpCount = info.keys.Length;
+            keyCount = info.keys.Length;
             float minFre = MinFre;
             float maxFre = 1000;
             List<float> sortList = new List<float>();
             TunerRule rule;
-            TunerRule[] arr = new TunerRule[sharpCount];
-            for (int i = 0; i < sharpCount; i++)
+            TunerRule[] arr = new TunerRule[keyCount];
+            for (int i = 0; i < keyCount; i++)
             {
                 str = info.keys[i];
                 value = (int)info.values[i];
@@ -67,28 +67,28 @@ namespace Assets.Scripts.Utils
             // The sorted copy gives each rule its neighbours; equal frequencies share one band, from
             // the neighbour below the first copy to the neighbour above the last.
             sortList.Sort();
-            for (int i = 0; i < sharpCount; i++)
+            for (int i = 0; i < keyCount; i++)
             {
                 rule = arr[i];
                 fre = rule.fre;
 
-                int cp = sortList.IndexOf(fre);
+                int first = sortList.IndexOf(fre);
                 int last = sortList.LastIndexOf(fre);
                 // Each bound sits 1 Hz short of the midpoint to its neighbour, leaving a 2 Hz gap.
                 // E.g. for 110 and 146.83 Hz the lower rule ends at 127.4 and the upper begins at
                 // 129.4.
-                if (cp == 0)
+                if (first == 0)
                 {
                     minFre = PitchUtil.MinFre;
                 }
                 else
                 {
-                    minFre = sortList[cp - 1];
+                    minFre = sortList[first - 1];
                     minFre += 2;
                     minFre = fre - ((fre - minFre) / 2);
                 }
 
-                if (last == sharpCount - 1)
+                if (last == keyCount - 1)
                 {
                     maxFre = PitchUtil.MaxFre;
                 }
@@ -113,12 +113,12 @@ namespace Assets.Scripts.Utils
         /// <summary>
         /// Equal temperament from A4 = 440 Hz at pitch 69; 81 gives 880 and 57 gives 220.
         /// </summary>
-        public static float getFreNew(int picth)
+        public static float getFreNew(int pitch)
         {
 
             double result = 0;
             int x = 2;
-            double y = (picth - 69) / 12f;
+            double y = (pitch - 69) / 12f;
             result = Math.Pow(x, y) * 440;
             return (float)result;
         }
@@ -148,11 +148,11 @@ namespace Assets.Scripts.Utils
             index = pitch % 12;
             if (flatMode)
             {
-                res = PitchNameArr2[index] + octave;
+                res = FlatPitchNames[index] + octave;
             }
             else
             {
-                res = PitchNameArr1[index] + octave;
+                res = SharpPitchNames[index] + octave;
             }
             return res;
         }
@@ -172,11 +172,11 @@ namespace Assets.Scripts.Utils
             index = pitch % 12;
             if (flatMode)
             {
-                res = PitchNameArr2[index] + octave;
+                res = FlatPitchNames[index] + octave;
             }
             else
             {
-                res = PitchNameArr1[index] + octave;
+                res = SharpPitchNames[index] + octave;
             }
             return res;
         }
