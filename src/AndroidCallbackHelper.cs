@@ -20,7 +20,7 @@ internal class AndroidCallbackHelper : MonoBehaviour
     /// Starts as NoneMode, so stave, tuner and chord messages are all dropped until setAudioMode is
     /// called.
     /// </summary>
-    private int audioMode = -1; 
+    private int audioMode = NoneMode; 
     
     public TuneCallBackDelegate tunerCallback;
 

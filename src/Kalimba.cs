@@ -53,7 +53,6 @@ public class Kalimba : MonoBehaviour {
 	}
 
 	public void setTunerInfo (TunerInfo info){
-		string tunerName = info.name;
 		// The tuning info is expanded into rules by PitchUtil with the argument 20.
 		TunerRule[] rules = PitchUtil.initSpecialTuner (info, 20);
 		setTunerRule (rules);
@@ -79,7 +78,6 @@ public class Kalimba : MonoBehaviour {
 		int count = 0;
 		string resName ;
 		string stringName;
-		TunerRule tunerRule;
 		GameObject cloneGameObject;
 		KeyButton keyButton;
 		List<int> sizeList = new List<int>();
@@ -102,7 +100,6 @@ public class Kalimba : MonoBehaviour {
 			// Lengths shrink geometrically from 290 towards headOff as the rule index rises. With
 			// 17 rules, rule 0 gets 290 and rule 16 gets 136.
 			int height = (int)( modelHeight*s  + headOff*(1-s)  ) ;
-			tunerRule = rules [j];
 			cloneGameObject = keyButtonObj.clone ();
 			keyButton = cloneGameObject.GetComponent<KeyButton> ();
 			resName = rules [j].resName.ToLower();
@@ -149,12 +146,10 @@ public class Kalimba : MonoBehaviour {
 		* */
 	private List<int> getKeyOrder(int count ) {
 		int number = 0;
-		int midd=0;
 		List<int> myOrders = new List<int>();
 
 		// The lowest rule goes in the centre and higher rules alternate to either side. For
 		// example, 4 keys give [3,1,2,4] and 5 keys give [4,2,1,3,5].
-		midd = count/ 2;
 		if(count%2==0) {
 			for(int i=0;i<count;i++) {
 				number = 0;

@@ -40,8 +40,7 @@ public class NativeBridgeHelper
     {
         if (PlatformUtil.isAndroid())
         {
-            bool records = getAndroidInstance().Call<bool>("getRecordPermisson");
-            return records;
+            return getAndroidInstance().Call<bool>("getRecordPermisson");
         }
         return true;
     }

@@ -9,24 +9,18 @@ class PlatformUtil
 	//判断是不是安卓
 	public static bool isAndroid() 
 	{ 
-		bool bResult = false; 
-		bResult = (Application.platform == RuntimePlatform.Android); 
-		return bResult; 
+		return (Application.platform == RuntimePlatform.Android);
 	} 
 	//判断是不是windows
 	public static bool isWin() 
 	{ 
-		bool bResult = false; 
-		bResult = (Application.platform == RuntimePlatform.WindowsPlayer || Application.platform == RuntimePlatform.WindowsEditor); 
-		return bResult; 
+		return (Application.platform == RuntimePlatform.WindowsPlayer || Application.platform == RuntimePlatform.WindowsEditor);
 	} 
 
 	//判断是不是IOS
     public static bool isIOS()
     {
-        bool bResult = false;
-        bResult = (Application.platform == RuntimePlatform.IPhonePlayer);
-        return bResult;
+        return (Application.platform == RuntimePlatform.IPhonePlayer);
     }
     public static bool isIpad()
     {

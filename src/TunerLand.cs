@@ -95,9 +95,9 @@ public class TunerLand : MonoBehaviour
 
     private int instrumentIndex; /*0 guitar, 1 ukulele*/
 
-    private float instrumentMaxFre = 2000f;
+    private float instrumentMaxFre = PitchUtil.MaxFre;
 
-    private float instrumentMinFre = 27f;
+    private float instrumentMinFre = PitchUtil.MinFre;
 
     private int currentIndex = 0;
 
@@ -443,14 +443,7 @@ public class TunerLand : MonoBehaviour
 
     bool checkToneData(Tuner.ToneData toneData)
     {
-        bool bFlag = false;
-
-        if (toneData.fre > 0)
-        {
-            bFlag = true;
-        }
-
-        return bFlag;
+        return toneData.fre > 0;
     }
 
     /// <summary>
@@ -714,7 +707,7 @@ public class TunerLand : MonoBehaviour
                 string resName = ruleArr[i].resName.ToLower();
                 mBtn.setStringName(resName);
                 mBtn.index = i;
-                mBtn.clickImpl = new StringButton.onStringClick(onStringClick);
+                mBtn.clickImpl = onStringClick;
 
                 stringNameBtns.Add(mBtn);
 

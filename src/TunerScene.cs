@@ -103,7 +103,7 @@ public class TunerScene : MonoBehaviour {
             // Reads the current permission first. If it is already granted, Start brings the tuner
             // up without waiting for the callback.
             hasPermission = NativeBridgeHelper.getRecordPermission();
-            NativeBridgeHelper.setCallback(new NativeBridgeHelper.RecordPermissionDelegate(onRecordPermission));
+            NativeBridgeHelper.setCallback(onRecordPermission);
         }
         else
         {
@@ -150,7 +150,7 @@ public class TunerScene : MonoBehaviour {
 	}
 
 	void onTest(){
-		float fre = 444.0f;
+		float fre;
 		string str = freIF.text;
 		if (!float.TryParse (str,out fre))
 			fre = 444.0f;

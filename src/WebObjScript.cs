@@ -29,11 +29,11 @@ public class WebObjScript : MonoBehaviour
 
         }
 
-        webView.insets.left = (int)(0);
+        webView.insets.left = 0;
         // The right inset is 88 scaled by density and truncated, so a density of 2 gives 176.
-        webView.insets.right = (int)((88) * density);
-        webView.insets.top = (int)(0);
-        webView.insets.bottom = (int)(0);
+        webView.insets.right = (int)(88 * density);
+        webView.insets.top = 0;
+        webView.insets.bottom = 0;
 
         Debug.LogError("ScreenSizeAfter_______density_____" + density);
     }

@@ -136,8 +136,7 @@ namespace UtilExtend
         /// <param name="vRotation"></param>
         public static void setRotation(this GameObject gameObj, Vector3 vRotation)
         {
-            Vector3 v = vRotation;
-            gameObj.transform.localEulerAngles = v;
+            gameObj.transform.localEulerAngles = vRotation;
         }
 
         /// <summary>
@@ -257,9 +256,7 @@ namespace UtilExtend
         /// <returns></returns>
         public static int getChildrenCount(this GameObject gameObj)
         {
-            int childCount = gameObj.transform.childCount;
-
-            return childCount;
+            return gameObj.transform.childCount;
         }
 
         /// <summary>
@@ -300,12 +297,6 @@ namespace UtilExtend
             // Children are destroyed depth-first before this object, each through this same
             // method.
             gameObj.removeAllChildren();
-
-            string objName = gameObj.name;
-            if (objName.StartsWith("ccNode"))
-            {
-                objName = "ccNode";
-            }
 
             // The object is detached and then destroyed at once rather than at the end of the
             // frame, so the former parent's child list shrinks at once, which the loop in
@@ -1075,8 +1066,7 @@ namespace UtilExtend
         /// <param name="gameObj"></param>
         public static bool isClip(this GameObject gameObj)
         {
-            Mask mask = null;
-            mask = gameObj.GetComponent<Mask>();
+            Mask mask = gameObj.GetComponent<Mask>();
             if (mask != null)
             {
                 return true;
@@ -1091,8 +1081,7 @@ namespace UtilExtend
         /// <param name="gameObj"></param>
         public static void clearClip(this GameObject gameObj)
         {
-            Mask mask = null;
-            mask = gameObj.GetComponent<Mask>();
+            Mask mask = gameObj.GetComponent<Mask>();
             if (mask)
             {
                 // Removed at once, so isClip returns false straight after.
@@ -1106,14 +1095,11 @@ namespace UtilExtend
         /// <param name="obj"></param>
         public static T clone<T>(this T obj, bool clear = false, string objName = "") where T : UnityEngine.Object
         {
-            T rObj = obj;
-
-            var o = rObj;
-            var o1 = UnityEngine.Object.Instantiate(o);
+            var copy = UnityEngine.Object.Instantiate(obj);
             // The copy keeps the source name instead of Unity's "(Clone)" suffix.
-            o1.name = o.name;
+            copy.name = obj.name;
 
-            GameObject go = o1 as GameObject;
+            GameObject go = copy as GameObject;
             // With clear set, a cloned GameObject gets zero rotation, unit scale and zero local
             // position. Other Object types are returned as they are.
             if (clear && go != null)
@@ -1135,7 +1121,7 @@ namespace UtilExtend
             }
 
 
-            return (T)o1;
+            return copy;
         }
 
 

@@ -54,7 +54,7 @@ namespace Assets.Scripts.Utils
             for (int i = 0; i < keyCount; i++)
             {
                 str = info.keys[i];
-                value = (int)info.values[i];
+                value = info.values[i];
 
                 fre = getFreNew(value);
                 sortList.Add(fre);
@@ -117,16 +117,15 @@ namespace Assets.Scripts.Utils
         {
 
             double result = 0;
-            int x = 2;
             double y = (pitch - 69) / 12f;
-            result = Math.Pow(x, y) * 440;
+            result = Math.Pow(2, y) * 440;
             return (float)result;
         }
 
         public static int getPitch(float fre)
         {
             int result = 0;
-            double pow = (double)fre;
+            double pow = fre;
             // Adding 0.5 before the cast rounds to nearest for positive results; 450 Hz gives
             // 69.39, so 69. A frequency of zero or below has no logarithm, so the result is
             // meaningless.
